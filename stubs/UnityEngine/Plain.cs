@@ -135,9 +135,18 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
+    /// <summary>
+    /// Its value stays between 0 and 1, as the slider's handle does.
+    /// </summary>
     public class Slider : Behaviour
     {
-        public float value;
+        float handle;
+
+        public float value
+        {
+            get => handle;
+            set => handle = System.Math.Clamp(value, 0, 1);
+        }
     }
 
     public class Image : Behaviour
