@@ -92,7 +92,7 @@ public static class Program
             + " | ammo gauge " + hud.ammoPointer.rotation.eulerAngles.z.ToString("0") + " deg"
             + " | rockets " + hud.tens.sprite.name + hud.ones.sprite.name
             + " | " + menu
-            + " | music " + GameObject.FindWithTag("MainCamera").GetComponent<AudioSource>().clip?.name ?? "none");
+            + " | music " + (GameObject.FindWithTag("MainCamera").GetComponent<AudioSource>().clip?.name ?? "none"));
         var player = GameObject.FindWithTag("Player").transform;
         Console.WriteLine("  player " + Where(player) + " tilt " + player.rotation.eulerAngles.z.ToString("0")
             + string.Concat(shownTags.Select(tag => " | " + tag + " " + string.Join(" ", GameObject.FindGameObjectsWithTag(tag).Select(g => Where(g.transform))))));
