@@ -69,7 +69,7 @@ public static class GameScene
         var playerController = player.gameObject.AddComponent<PlayerController>();
         playerController.player = player;
         playerController.fireDelay = 0.12f;
-        playerController.rocketDelay = 0.9f;
+        playerController.rocketDelay = 0.88f;
 
         var gameController = New("GameController", "GameController").AddComponent<GameController>();
         gameController.maxEnemiesAtOnce = 8;
@@ -117,7 +117,7 @@ public static class GameScene
 
     /// <summary>
     /// A plane with its sound, sprite, collider and two hardpoints: the player's gun (child 0) and rocket (child 1).
-    /// It accelerates to its top speeds in a quarter second and slows down as fast.
+    /// It accelerates to its top speeds in a quarter second and slows down in an eighth.
     /// </summary>
     static T Plane<T>(string name, string tag, int maxHp, List<int> maxAmmo, float horizontalMaxSpeed, float verticalMaxSpeed, Vector3[] hardpoints, params GameObject[] projectiles) where T : Flyer, new()
     {
@@ -136,9 +136,11 @@ public static class GameScene
         flyer.maxHp = maxHp;
         flyer.maxAmmo = maxAmmo;
         flyer.horizontalMaxSpeed = horizontalMaxSpeed;
-        flyer.horizontalAccelleration = flyer.horizontalDecelleration = 4 * horizontalMaxSpeed;
+        flyer.horizontalAccelleration = 4 * horizontalMaxSpeed;
+        flyer.horizontalDecelleration = 8 * horizontalMaxSpeed;
         flyer.verticalMaxSpeed = verticalMaxSpeed;
-        flyer.verticalAccelleration = flyer.verticalDecelleration = 4 * verticalMaxSpeed;
+        flyer.verticalAccelleration = 4 * verticalMaxSpeed;
+        flyer.verticalDecelleration = 8 * verticalMaxSpeed;
         flyer.projectiles = projectiles.ToList();
         flyer.gunSounds = new List<AudioClip> { Sound("Gun"), Sound("RocketLaunch") };
         flyer.gunEmptySounds = new List<AudioClip> { Sound("GunEmpty"), Sound("RocketEmpty") };
