@@ -28,16 +28,17 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One frame: Start for the behaviours not yet started, Update, the coroutines, the triggers, then the destroys.
+        /// One frame: Start for the behaviours not yet started (and for those that their Start makes), Update,
+        /// the coroutines, the triggers, then the destroys.
         /// </summary>
         public static void Step(float seconds)
         {
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
-            var behaviours = GameObject.all.Where(g => g.InScene).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
-            foreach (var behaviour in behaviours.Where(b => !b.started))
+            List<MonoBehaviour> behaviours;
+            while ((behaviours = GameObject.all.Where(g => g.InScene).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList()).Any(b => !b.started && Runs(b)))
             {
-                if (Runs(behaviour))
+                foreach (var behaviour in behaviours.Where(b => !b.started && Runs(b)).ToList())
                 {
                     behaviour.started = true;
                     GameObject.Call(behaviour, "Start");
