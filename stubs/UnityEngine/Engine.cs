@@ -36,7 +36,7 @@ namespace UnityEngine
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
             List<MonoBehaviour> behaviours;
-            while ((behaviours = GameObject.all.Where(g => g.InScene).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList()).Any(b => !b.started && Runs(b)))
+            while ((behaviours = InScene<MonoBehaviour>()).Any(b => !b.started && Runs(b)))
             {
                 foreach (var behaviour in behaviours.Where(b => !b.started && Runs(b)).ToList())
                 {
@@ -69,6 +69,11 @@ namespace UnityEngine
             SceneManager.EndFrame();
         }
 
+        static List<T> InScene<T>()
+        {
+            return GameObject.all.Where(g => g.InScene).SelectMany(g => g.components.OfType<T>()).ToList();
+        }
+
         static bool Runs(MonoBehaviour behaviour)
         {
             return behaviour.enabled && !behaviour.destroyed && behaviour.gameObject.InScene;
@@ -90,7 +95,7 @@ namespace UnityEngine
         /// </summary>
         static void Triggers()
         {
-            var colliders = GameObject.all.Where(g => g.InScene).SelectMany(g => g.components.OfType<BoxCollider2D>()).ToList();
+            var colliders = InScene<BoxCollider2D>();
             var now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
             for (int i = 0; i < colliders.Count; i++)
             {
