@@ -80,6 +80,11 @@ public class JobTests
         Play("1");
     }
 
+    string Rockets()
+    {
+        return game.hud.tens.sprite.name + game.hud.ones.sprite.name;
+    }
+
     string Score()
     {
         return string.Concat(game.hud.scoreImages.Reverse().Select(i => i.sprite.name));
@@ -174,12 +179,12 @@ public class JobTests
         Play("Fire2 53");
         var rocket = Assert.Single(Tagged("Rocket"));
         Assert.Equal(player.transform.GetChild(1).position, rocket.transform.position);
-        Assert.Equal("09", game.hud.tens.sprite.name + game.hud.ones.sprite.name);
+        Assert.Equal("09", Rockets());
         Assert.True(player.transform.GetChild(1).GetComponent<SpriteRenderer>().enabled);
 
         Play("Fire2 480");
         Assert.Equal(0, player.GetAmmo(1));
-        Assert.Equal("00", game.hud.tens.sprite.name + game.hud.ones.sprite.name);
+        Assert.Equal("00", Rockets());
         Assert.False(player.transform.GetChild(1).GetComponent<SpriteRenderer>().enabled);
     }
 
@@ -301,7 +306,7 @@ public class JobTests
         PickUp(ItemDrop.itemType.rockets);
         Assert.Equal(74, player.GetAmmo(0));
         Assert.Equal(0.75f, game.hud.hpSlider.value);
-        Assert.Equal("03", game.hud.tens.sprite.name + game.hud.ones.sprite.name);
+        Assert.Equal("03", Rockets());
         Assert.True(player.transform.GetChild(1).GetComponent<SpriteRenderer>().enabled);
         Assert.Equal(6, game.GetScore());
         Assert.Empty(Tagged("Item"));
