@@ -176,8 +176,8 @@ public class Flyer : MonoBehaviour
     {
         if (ammo[weaponIndex] > 0)
         {
-            var transform = this.transform.GetChild(childIndex).transform;
-            var projectile = Instantiate(projectiles[weaponIndex], transform.position, transform.rotation).GetComponent<Projectile>();
+            var weaponTransform = this.transform.GetChild(childIndex);
+            var projectile = Instantiate(projectiles[weaponIndex], weaponTransform.position, weaponTransform.rotation).GetComponent<Projectile>();
             projectile.velocity += new Vector3(velocity.x, velocity.y, 0);
             
             if (gunSounds.Count > weaponIndex  && gunSounds[weaponIndex] != null && audioPlayer != null)
@@ -192,7 +192,7 @@ public class Flyer : MonoBehaviour
             }
             if (ammo[weaponIndex] <= 0)
             {
-                transform.GetComponent<SpriteRenderer>().enabled = false;
+                weaponTransform.GetComponent<SpriteRenderer>().enabled = false;
             }
         }
         else if (gunEmptySounds.Count > weaponIndex && gunEmptySounds[weaponIndex] != null && audioPlayer != null)

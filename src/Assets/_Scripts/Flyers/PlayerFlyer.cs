@@ -110,7 +110,7 @@ public class PlayerFlyer : Flyer
     {
         if (ammo[weaponIndex] > 0)
         {
-            var weaponTransform = transform.GetChild(weaponIndex).transform;
+            var weaponTransform = transform.GetChild(weaponIndex);
             GameObject bulletObj = Instantiate(projectiles[weaponIndex], weaponTransform.position, weaponTransform.rotation);
             bulletObj.GetComponent<Projectile>().velocity += new Vector3(velocity.x, velocity.y, 0);
 
