@@ -70,7 +70,6 @@ public class EnemyFlyer : Flyer
 
             var type = distributionList[UnityEngine.Random.Range(0, distributionList.Count)];
     
-            var transform = this.transform;
             var item = Instantiate(itemDrop, transform.position, Quaternion.identity).GetComponent<ItemDrop>();
             item.dropType = type;
         }

@@ -14,8 +14,7 @@ public class Projectile : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float dTime = Time.deltaTime;
-        transform.Translate(velocity * dTime);
+        transform.Translate(velocity * Time.deltaTime);
         //Ends the projectile when it goes off screen
         if (Camera.main.WorldToViewportPoint(transform.position).x > 1.05 || Camera.main.WorldToViewportPoint(transform.position).x < -0.05 || Camera.main.WorldToViewportPoint(transform.position).y > 1.05 || Camera.main.WorldToViewportPoint(transform.position).y < -0.05)
         {
