@@ -129,11 +129,6 @@ public class Flyer : MonoBehaviour
             {
                 audioPlayer.panStereo = pan;
             }
-
-            if (audioPlayer != null)
-            {
-                audioPlayer.panStereo = pan;
-            }
         }
     
         Cull();
