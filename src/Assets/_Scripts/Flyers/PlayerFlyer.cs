@@ -60,7 +60,7 @@ public class PlayerFlyer : Flyer
     /// <returns></returns>
     public float GetAmmoPercent(int index)
     {
-        return (float)ammo[index] / (float)maxAmmo[index];
+        return (float)ammo[index] / maxAmmo[index];
     }
     /// <summary>
     /// Returns a percentage representing the remaining health.
@@ -68,7 +68,7 @@ public class PlayerFlyer : Flyer
     /// <returns></returns>
     public float GetHpPercent()
     {
-        return (float)hp / (float)maxHp;
+        return (float)hp / maxHp;
     }
 
     public void AddAmmo(int amount)
