@@ -27,9 +27,9 @@ public class Cloud : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        var spawnOffset = (flyer.GetSpeed().x * -0.15f) * Time.deltaTime;
+        var scrollOffset = (flyer.GetSpeed().x * -0.15f) * Time.deltaTime;
         
-        transform.position += new Vector3(-movingSpeed * Time.deltaTime + spawnOffset, 0, 0);
+        transform.position += new Vector3(-movingSpeed * Time.deltaTime + scrollOffset, 0, 0);
 
         if (Camera.main.WorldToViewportPoint(transform.position).x < -0.5)
         {

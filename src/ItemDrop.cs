@@ -74,9 +74,9 @@ public class ItemDrop : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        var spawnOffset = (flyer.GetSpeed().x * -0.15f - 2.5f) * Time.deltaTime;
+        var scrollOffset = (flyer.GetSpeed().x * -0.15f - 2.5f) * Time.deltaTime;
     
-        transform.position += new Vector3(spawnOffset, -Time.deltaTime, 0);
+        transform.position += new Vector3(scrollOffset, -Time.deltaTime, 0);
         this.transform.rotation = Quaternion.Euler(0, 0, (float)Math.Sin(Time.time)*15);
         
         if (Camera.main.WorldToViewportPoint(this.transform.position).y < -0.05)
