@@ -6,7 +6,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Plays the jobs of ../shared/JOBS.md through the scene that example/ builds, fed as the example feeds it.
+/// Plays each job of the game through the scene that example/ builds, fed as the example feeds it.
 /// Random choices are pinned through the game's own public fields.
 /// </summary>
 public class JobTests
